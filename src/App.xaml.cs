@@ -1,0 +1,3 @@
+using System.Windows;
+namespace PellaDor;
+public partial class App : Application { }
