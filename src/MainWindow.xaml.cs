@@ -136,7 +136,7 @@ public partial class MainWindow : Window
             var files = _manifest.Files.Where(NeedsUpdate).ToList();
             _criticalUpdateRequired = _manifest.Critical && (local < _manifest.Version || files.Count > 0);
             if (_launcherUpdated) ShowLog("Launcher atualizado. Reinicie para aplicar.");
-            if (files.Count == 0) { WriteLocalVersion(_manifest.Version); UpdateProgress.Value = 100; ProgressText.Text = "Cliente atualizado"; TransferText.Text = "Nenhum arquivo novo"; StatusText.Text = "Nenhuma atualização necessária."; CriticalText.Text = ""; ShowLog("Cliente atualizado."); return; }
+            if (files.Count == 0) { WriteLocalVersion(_manifest.Version); UpdateProgress.Value = 100; ProgressText.Text = "Cliente atualizado"; TransferText.Text = "Nenhum arquivo novo"; StatusText.Text = "Nenhuma atualização necessária."; CriticalText.Text = ""; _criticalUpdateRequired = false; ShowLog("Cliente atualizado."); return; }
             await DownloadFilesAsync(files);
             var pendingLauncher = Path.Combine(_clientFolder, "MuLauncher.exe.muztmp");
             var launcherUpdated = File.Exists(pendingLauncher) && await ApplyLauncherUpdateAsync(pendingLauncher);
