@@ -252,7 +252,7 @@ public partial class MainWindow : Window
             {
                 try
                 {
-                    if (File.Exists(temporary) && relative != LauncherFileName)
+                    if (File.Exists(temporary))
                         File.Delete(temporary);
                 }
                 catch
