@@ -138,7 +138,7 @@ public partial class MainWindow : Window
             if (_launcherUpdated) ShowLog("Launcher atualizado. Reinicie para aplicar.");
             if (files.Count == 0) { WriteLocalVersion(_manifest.Version); UpdateProgress.Value = 100; ProgressText.Text = "Cliente atualizado"; TransferText.Text = "Nenhum arquivo novo"; StatusText.Text = "Nenhuma atualização necessária."; CriticalText.Text = ""; _criticalUpdateRequired = false; ShowLog("Cliente atualizado."); return; }
             await DownloadFilesAsync(files);
-            var pendingLauncher = Path.Combine(_clientFolder, "MuLauncher.exe.muztmp");
+            var pendingLauncher = Path.Combine(_clientFolder, LauncherFileName + ".muztmp");
             var launcherUpdated = File.Exists(pendingLauncher) && await ApplyLauncherUpdateAsync(pendingLauncher);
             if (!launcherUpdated) {
                 if (File.Exists(pendingLauncher)) File.Delete(pendingLauncher);
@@ -271,7 +271,7 @@ public partial class MainWindow : Window
             string target = Path.Combine(_clientFolder, LauncherFileName);
             if (string.Equals(Md5(downloadedPath), Md5(target), StringComparison.OrdinalIgnoreCase)) { File.Delete(downloadedPath); return false; }
             File.WriteAllText(Path.Combine(_clientFolder, "version.updating"), "1");
-            File.WriteAllText(Path.Combine(_clientFolder, "version"), "0");
+            File.WriteAllText(VersionPath, "0");
             string script = Path.Combine(_clientFolder, "renlavel_updater.bat");
             File.WriteAllText(script, BuildUpdaterBatch(), System.Text.Encoding.UTF8);
             Process.Start(new ProcessStartInfo {
